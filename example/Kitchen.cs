@@ -82,6 +82,7 @@ public static class Kitchen
         blender.AddComponent<Draggable>().enabled = false;
         blender.AddComponent<SnapToDropzone>();
         var bowl = Make("Bowl", blender.transform).AddComponent<Container>();
+        blender.AddComponent<Blender>().Container = bowl;
         bowl.sprite1 = Art("Fill 1", bowl.transform);
         bowl.sprite2 = Art("Fill 2", bowl.transform);
         bowl.sprite3 = Art("Fill 3", bowl.transform);

@@ -51,6 +51,7 @@ public class ContainerLid : MonoBehaviour
         // A release without movement leaves the bowl closed.
         if (transform.position == startPosition) return;
         
+        Container.isOpen = true;
         Container.GetComponent<BoxCollider2D>().enabled = true;
         Container.GetComponent<Dropzone>().enabled = true;
 
