@@ -77,8 +77,9 @@ public static class Kitchen
 
         var blender = Make("Blender");
         blender.AddComponent<Animator>();
-        blender.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
-        blender.GetComponent<BoxCollider2D>().enabled = false;
+        var blenderBox = blender.AddComponent<BoxCollider2D>();
+        blenderBox.size = new Vector2(2, 2);
+        blenderBox.enabled = false;
         blender.AddComponent<Draggable>().enabled = false;
         blender.AddComponent<SnapToDropzone>();
         var bowl = Make("Bowl", blender.transform).AddComponent<Container>();
