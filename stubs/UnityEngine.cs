@@ -46,7 +46,7 @@ namespace UnityEngine
             Time.time += deltaTime;
             Running(false).ForEach(b => { if (!b.Started && b.enabled) { b.Started = true; b.Call("Start"); } });
             Running(true).ForEach(b => b.Call("Update"));
-            Running(false).ForEach(b => b.ResumeCoroutines(_frame));
+            Running(false).ForEach(b => b.ResumeCoroutines());
             Running(true).ForEach(b => b.Call("LateUpdate"));
         }
 
@@ -212,9 +212,9 @@ namespace UnityEngine
             });
         }
 
-        internal void ResumeCoroutines(int frame)
+        internal void ResumeCoroutines()
         {
-            var due = _coroutines.Where(c => c.frame < frame && c.resumeAt <= Time.time).ToList();
+            var due = _coroutines.Where(c => c.frame < Engine.Frame && c.resumeAt <= Time.time).ToList();
             _coroutines.RemoveAll(due.Contains);
             due.ForEach(c => StartCoroutine(c.routine));
         }
