@@ -22,8 +22,8 @@ public class BrewingManager : MonoBehaviour
 
     public void Start()
     {
-        // The customer must already have generated its recipe in its own Start, since the bubble
-        // reads three ingredients from it.
+        // The bubble reads three ingredients from the customer's recipe, which it generates in its
+        // Awake, before any Start.
         customer.AskForRecipe(bubble, bubble.transform.parent);
     }
 

@@ -12,7 +12,7 @@ public class Customer : MonoBehaviour
     
     public string customerName;
 
-    public void Start()
+    public void Awake()
     {
         _recipe = FindObjectOfType<BrewingManager>().GenerateRecipe();
     }

@@ -10,7 +10,7 @@ using System.Reflection;
 namespace UnityEngine
 {
     /// <summary>
-    /// The scene and its frame: Start, Update, coroutines and LateUpdate, each in scene order.
+    /// The scene and its frame: Awake, Start, Update, coroutines and LateUpdate, each in scene order.
     /// </summary>
     public static class Engine
     {
@@ -44,6 +44,7 @@ namespace UnityEngine
             _frame++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
+            Running(false).ForEach(b => { if (!b.Awoken) { b.Awoken = true; b.Call("Awake"); } });
             Running(false).ForEach(b => { if (!b.Started && b.enabled) { b.Started = true; b.Call("Start"); } });
             Running(true).ForEach(b => b.Call("Update"));
             Running(false).ForEach(b => b.ResumeCoroutines());
@@ -195,6 +196,7 @@ namespace UnityEngine
     {
         internal const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         private List<(IEnumerator routine, int frame, float resumeAt)> _coroutines = new List<(IEnumerator, int, float)>();
+        internal bool Awoken;
         internal bool Started;
 
         /// <summary>
@@ -228,6 +230,7 @@ namespace UnityEngine
         internal override Component CopyTo(GameObject owner)
         {
             var copy = (MonoBehaviour)base.CopyTo(owner);
+            copy.Awoken = false;
             copy.Started = false;
             copy._coroutines = new List<(IEnumerator, int, float)>();
             return copy;

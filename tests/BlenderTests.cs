@@ -97,7 +97,7 @@ public class BlenderTests
         // Seed 0 orders two toppings: the order is i0, i1, i2 with t0 and t1.
         Random.InitState(0);
         var customer = new GameObject("Customer").AddComponent<Customer>();
-        customer.Start();
+        customer.Awake();
         Customer.Rating Rate(Ingredient[] ingredients, params Topping[] toppings) =>
             customer.EvaluateRecipe(new Recipe(ingredients.ToList(), toppings.ToList()));
 

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -44,6 +46,20 @@ public class KitchenTests
         Assert.Equal(ordered.Average(i => i.color.g), bowl.g, 5);
         Assert.Equal(ordered.Average(i => i.color.b), bowl.b, 5);
         Assert.Contains("    Name (6.00, 3.00, 0.00) text \"Ada\"", Play("show"));
+
+        // The engine may start the manager before the customer.
+        Engine.LoadScene();
+        var manager = new GameObject("Brewing Manager").AddComponent<BrewingManager>();
+        manager.AvailableIngredients = pool;
+        manager.AvailableToppings = new List<Topping>();
+        manager.bubble = new GameObject("Bubble");
+        new GameObject("Name").AddComponent<TMP_Text>().transform.parent = manager.bubble.transform;
+        for (var i = 1; i <= 3; i++) new GameObject("Ingredient #" + i).AddComponent<Image>().transform.parent = manager.bubble.transform;
+        new GameObject("Bowl").AddComponent<SpriteRenderer>().transform.parent = manager.bubble.transform;
+        manager.bubble.SetActive(false);
+        manager.customer = new GameObject("Customer").AddComponent<Customer>();
+        Engine.RunFrame(0);
+        Assert.Contains(Engine.Objects(), o => o.name == "Bubble(Clone)");
     }
 
     [Fact]
