@@ -30,10 +30,9 @@ public class DraggableFood : MonoBehaviour
         // Only an open bowl accepts food; each drop adds one ingredient.
         if (container && container.isOpen && food && food.Ingredient)
         {
-            var recipe = container;
-            if (recipe.Recipe == null)
+            if (container.Recipe == null)
             {
-                recipe.Recipe = new Recipe(new System.Collections.Generic.List<Ingredient>(), new System.Collections.Generic.List<Topping>());
+                container.Recipe = new Recipe(new System.Collections.Generic.List<Ingredient>(), new System.Collections.Generic.List<Topping>());
             }
             container.Recipe.Ingredients.Add(food.Ingredient);
             StartCoroutine(FadeOut(0.5f));
