@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,18 +46,14 @@ public class KitchenTests
         Assert.Contains("    Name (6.00, 3.00, 0.00) text \"Ada\"", Play("show"));
 
         // The engine may start the manager before the customer.
-        Engine.LoadScene();
+        var kitchen = UnityEngine.Object.FindObjectOfType<BrewingManager>();
         var manager = new GameObject("Brewing Manager").AddComponent<BrewingManager>();
         manager.AvailableIngredients = pool;
-        manager.AvailableToppings = new List<Topping>();
-        manager.bubble = new GameObject("Bubble");
-        new GameObject("Name").AddComponent<TMP_Text>().transform.parent = manager.bubble.transform;
-        for (var i = 1; i <= 3; i++) new GameObject("Ingredient #" + i).AddComponent<Image>().transform.parent = manager.bubble.transform;
-        new GameObject("Bowl").AddComponent<SpriteRenderer>().transform.parent = manager.bubble.transform;
-        manager.bubble.SetActive(false);
+        manager.AvailableToppings = kitchen.AvailableToppings;
+        manager.bubble = kitchen.bubble;
         manager.customer = new GameObject("Customer").AddComponent<Customer>();
         Engine.RunFrame(0);
-        Assert.Contains(Engine.Objects(), o => o.name == "Bubble(Clone)");
+        Assert.Equal(2, Engine.Objects().Count(o => o.name == "Bubble(Clone)"));
     }
 
     [Fact]
